@@ -1,0 +1,21 @@
+using System.IO.Compression;
+using System.Windows;
+using System.Windows.Baml2006;
+using EvriRa.Client.UI;
+
+namespace EvriRa.Views;
+
+/// <summary>
+/// SplashWindow.xaml 的互動邏輯
+/// </summary>
+public partial class SplashWindow : Window
+{
+    /// <summary>
+    /// The splash window only loads its markup; it has no behaviour of its own.
+    /// </summary>
+    public SplashWindow()
+    {
+        InitializeComponent();
+    }
+
+}
