@@ -104,7 +104,7 @@ namespace EvriRa
 
         private void LoginService_AccountStateChanged(object? sender, nthLink.Header.Struct.AccountEventArgs e)
         {
-            if ((e.AccountAction == nthLink.Header.Enum.AccountActionEnum.登入 && e.IsSuccess == true))
+            if ((e.AccountAction == nthLink.Header.Enum.AccountActionEnum.Login && e.IsSuccess == true))
             {
                 IAppInfo? appInfo = ContainerProvider.Resolve<IAppInfo>();
                 if (appInfo != null)
@@ -115,7 +115,7 @@ namespace EvriRa
                 else
                     MainWindow?.Show();
             }
-            else if (e.AccountAction == nthLink.Header.Enum.AccountActionEnum.登出 && e.IsSuccess == true)
+            else if (e.AccountAction == nthLink.Header.Enum.AccountActionEnum.Logout && e.IsSuccess == true)
             {
                 // The event may arrive off the UI thread, so window work is marshalled to it.
                 Dispatcher.Invoke(() =>

@@ -1,4 +1,4 @@
-using belneVik.SDK.Extension;
+using nthLink.SDK.Extension;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-using belneVik.Header.Interface;
+using nthLink.Header.Interface;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -1,4 +1,4 @@
-using belneVik.Header.Enum;
+using nthLink.Header.Enum;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -82,8 +82,8 @@ namespace EvriRa.Model
                     "\n" +
                     "8. Jurisdiction: These terms are governed by the laws of Taiwan. Any disputes are subject to Taiwan's courts.\n" +
                     "\n");
-                dictionary.Add("disclaimer_B_0", "Disclaimer: EvriRa Service Usage");
-                dictionary.Add("disclaimer_B_1", "By using EvriRa's services, you agree to these terms. If you disagree, kindly refrain from using our services.");
+                dictionary.Add("disclaimer_b_0", "Disclaimer: EvriRa Service Usage");
+                dictionary.Add("disclaimer_b_1", "By using EvriRa's services, you agree to these terms. If you disagree, kindly refrain from using our services.");
                 dictionary.Add("privacy_policy_link", "Privacy Policy");
                 dictionary.Add("privacy_policy_url", "https://policy.example/EvriRa/en/privacy.html");
 
@@ -93,11 +93,11 @@ namespace EvriRa.Model
                     "Have questions or suggestions? Reach out to us at support@evrira.example. We'd love to hear from you.\n" +
                     "\n" +
                     "Last Updated: [Date]");
-                dictionary.Add("about_description_B_0", "About EvriRa");
-                dictionary.Add("about_description_B_1", "Our Story");
-                dictionary.Add("about_description_B_2", "The EvriRa Difference");
-                dictionary.Add("about_description_B_3", "Join Us on the Journey");
-                dictionary.Add("about_description_B_4", "Connect with Us");
+                dictionary.Add("about_description_b_0", "About EvriRa");
+                dictionary.Add("about_description_b_1", "Our Story");
+                dictionary.Add("about_description_b_2", "The EvriRa Difference");
+                dictionary.Add("about_description_b_3", "Join Us on the Journey");
+                dictionary.Add("about_description_b_4", "Connect with Us");
 
                 dictionary.Add("feedback", "Feedback");
                 dictionary.Add("issue_category", "Issue category");

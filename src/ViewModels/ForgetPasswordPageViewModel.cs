@@ -25,7 +25,11 @@ internal class ForgetPasswordPageViewModel:NotifyPropertyChangedBase
         }
         set
         {
-            SetProperty(ref email, value);
+            if (SetProperty(ref email, value))
+            {
+                ForgetPasswordCommand.RaiseCanExecuteChanged();
+                VerificationCodeCommand.RaiseCanExecuteChanged();
+            }
         }
     }
     private string verificationCode = string.Empty;
@@ -34,6 +38,11 @@ internal class ForgetPasswordPageViewModel:NotifyPropertyChangedBase
         get
         {
             return verificationCode;
+        }
+        set
+        {
+            if (SetProperty(ref verificationCode, value))
+                VerificationCodeCommand.RaiseCanExecuteChanged();
         }
     }
     public ForgetPasswordPageViewModel(ILoginService loginService, IAppLoadingEffect appLoadingEffect, IMainThreadSyncContext mainThreadSyncContext)

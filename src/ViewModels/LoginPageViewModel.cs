@@ -28,6 +28,11 @@ internal class LoginPageViewModel : NotifyPropertyChangedBase
         {
             return email;
         }
+        set
+        {
+            if (SetProperty(ref email, value))
+                LoginCommand.RaiseCanExecuteChanged();
+        }
     }
 
     #endregion

@@ -1,3 +1,5 @@
+using EvriRa.ViewModels;
+using nthLink.SDK.Extension;
 using System.Windows.Controls;
 
 namespace EvriRa.Views
@@ -13,6 +15,7 @@ namespace EvriRa.Views
         public AboutPage()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<AboutPageViewModel>();
         }
     }
 }

@@ -24,6 +24,7 @@ namespace EvriRa.Views
         public HomePage()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<HomePageViewModel>();
 
             HomePageViewModel? viewModel = this.DataContext as HomePageViewModel;
             if (viewModel is not null)

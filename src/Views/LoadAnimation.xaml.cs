@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Animation;
 
 namespace EvriRa.Views
 {
@@ -11,6 +12,15 @@ namespace EvriRa.Views
         public LoadAnimation()
         {
             InitializeComponent();
+            // The ring turns only while it shows.
+            IsVisibleChanged += (sender, e) =>
+            {
+                Storyboard storyboard = (Storyboard)Resources["Storyboard1"];
+                if (IsVisible)
+                    storyboard.Begin(this, true);
+                else
+                    storyboard.Stop(this);
+            };
         }
 
     }

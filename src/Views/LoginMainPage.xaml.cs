@@ -21,6 +21,7 @@ namespace EvriRa.Views
         public LoginMainPage()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<LoginMainPageViewModel>();
 
             // All four sub-pages share one navigate command from this view model; if the
             // DataContext is not a LoginMainPageViewModel, none of them can navigate.

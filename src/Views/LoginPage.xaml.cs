@@ -22,6 +22,7 @@ namespace EvriRa.Views
         public LoginPage()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<LoginPageViewModel>();
 
             loginService = App.ContainerProvider.Resolve<ILoginService>();
             if (loginService is not null)

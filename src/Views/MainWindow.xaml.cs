@@ -28,6 +28,7 @@ namespace EvriRa.Views
         public MainWindow()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<MainWindowViewModel>();
 
             MainWindowViewModel? viewModel = this.DataContext as MainWindowViewModel;
             if (viewModel is not null)
@@ -128,9 +129,9 @@ namespace EvriRa.Views
             DForms.ContextMenuStrip contextMenuStrip = new DForms.ContextMenuStrip();
             if (loginService.IsLogined)
             {
-                // Only Up offers Disconnect; every other state, including connecting ones, offers
-                // Connect, while the click handler decides the actual action.
-                if (vpnServiceState == StateEnum.Up)
+                // Only Close, the connected state, offers Disconnect; every other state, including
+                // connecting ones, offers Connect, while the click handler decides the actual action.
+                if (vpnServiceState == StateEnum.Close)
                 {
                     contextMenuStrip.Items.Add("Disconnect").Click += ConnectButton_Click;
                 }
@@ -152,9 +153,9 @@ namespace EvriRa.Views
             IEventBus<VpnServiceFunctionArgs>? eventBusVpnServiceState = App.ContainerProvider.Resolve<IEventBus<VpnServiceFunctionArgs>>();
             if (eventBusVpnServiceState is not null)
             {
-                // None, Error and UnknowError request a connect; every other state, including
-                // transitional ones, requests a disconnect.
-                if (this.vpnServiceState == StateEnum.None || this.vpnServiceState == StateEnum.Error || this.vpnServiceState == StateEnum.UnknowError)
+                // Disconnect, NetworkError, SystemExcept and UnknowError request a connect; every
+                // other state, including transitional ones, requests a disconnect.
+                if (this.vpnServiceState == StateEnum.Disconnect || this.vpnServiceState == StateEnum.NetworkError || this.vpnServiceState == StateEnum.SystemExcept || this.vpnServiceState == StateEnum.UnknowError)
                 {
                     eventBusVpnServiceState.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Connect));
                 }

@@ -64,5 +64,13 @@ namespace EvriRa.Views
         protected override void ClearData()
         {
         }
+
+        /// <summary>
+        /// Asks for the access code; its arrival moves the page to ResetPassword.
+        /// </summary>
+        private void ResetPasswordButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.loginService?.GetPasswordAccessCode();
+        }
     }
 }

@@ -1,6 +1,6 @@
+using EvriRa.Interface;
+using nthLink.SDK.Extension;
 using System.Windows;
-using EvriRa.Client.UI;
-using EvriRa.Client.Win;
 
 namespace EvriRa.Views;
 
@@ -20,6 +20,14 @@ public partial class PolicyPage : PageUserControl
     protected override void ClearData()
     {
 
+    }
+
+    /// <summary>
+    /// Agreeing lets App and LoginMainPage go on to the main window.
+    /// </summary>
+    private void PART_AcceptButton_Click(object sender, RoutedEventArgs e)
+    {
+        App.ContainerProvider.Resolve<IAppInfo>()?.SetPolicyAgreed();
     }
 
 }

@@ -21,6 +21,7 @@ namespace EvriRa.Views
         public ResetPasswordPage()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<ResetPasswordPageViewModel>();
             this.loginService = App.ContainerProvider.Resolve<ILoginService>();
             if (this.loginService != null)
             {

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using EvriRa.Client.UI;
 
 namespace EvriRa.Views;
 

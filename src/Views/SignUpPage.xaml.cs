@@ -22,6 +22,7 @@ namespace EvriRa.Views
         public SignUpPage() : base()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<SignUpPageViewModel>();
             this.signUpService = App.ContainerProvider.Resolve<ISignUpService>();
             if (this.signUpService != null)
             {

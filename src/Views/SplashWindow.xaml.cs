@@ -1,7 +1,6 @@
 using System.IO.Compression;
 using System.Windows;
 using System.Windows.Baml2006;
-using EvriRa.Client.UI;
 
 namespace EvriRa.Views;
 

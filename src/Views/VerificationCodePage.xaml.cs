@@ -1,5 +1,6 @@
 using EvriRa.Enum;
 using EvriRa.Interface;
+using EvriRa.ViewModels;
 using nthLink.Header.Enum;
 using nthLink.Header.Interface;
 using nthLink.Header.Struct;
@@ -20,6 +21,7 @@ namespace EvriRa.Views
         public VerificationCodePage() : base()
         {
             InitializeComponent();
+            this.DataContext = App.ContainerProvider.Resolve<SignUpPageViewModel>();
             this.signUpService = App.ContainerProvider.Resolve<ISignUpService>();
             if (this.signUpService != null)
             {
