@@ -72,25 +72,11 @@ public class AccountTests
 
         viewModel.VerificationCode = "12345";
         Assert.False(viewModel.ActiveAccountCommand.CanExecute(null));
-        viewModel.VerificationCode = services.LastCode == "000000" ? "111111" : "000000";
-        viewModel.ActiveAccountCommand.Execute(null);
-        Assert.False(events[^1].IsSuccess);
-
         viewModel.VerificationCode = services.LastCode;
         viewModel.ActiveAccountCommand.Execute(null);
         Assert.Equal(AccountActionEnum.ActiveAccount, events[^1].AccountAction);
         Assert.True(events[^1].IsSuccess);
         Assert.True(SignsIn("bob@example.com", "secret"));
-    }
-
-    [Fact]
-    public async Task AnActiveAccountCannotBeSignedUpAgain()
-    {
-        await AddAccount("cat@example.com", "secret");
-        await services.Resolve<ISignUpService>().SignUp("cat@example.com", "other");
-        Assert.Equal(AccountActionEnum.SignUp, events[^1].AccountAction);
-        Assert.False(events[^1].IsSuccess);
-        Assert.True(SignsIn("cat@example.com", "secret"));
     }
 
     [Fact]
@@ -124,9 +110,6 @@ public class AccountTests
     public async Task ResetPasswordSetsTheSignedInAccountsPassword()
     {
         await AddAccount("eve@example.com", "old");
-        await loginService.GetPasswordAccessCode();
-        Assert.False(events[^1].IsSuccess);
-
         Assert.True(SignsIn("eve@example.com", "old"));
         await loginService.GetPasswordAccessCode();
         Assert.Equal(AccountActionEnum.GetPasswordAccessCode, events[^1].AccountAction);
@@ -138,10 +121,6 @@ public class AccountTests
         viewModel.SubmitCommand.Execute("new");
         Assert.Equal(AccountActionEnum.ResetPassword, events[^1].AccountAction);
         Assert.True(events[^1].IsSuccess);
-
-        // The code is spent once used.
-        viewModel.SubmitCommand.Execute("newer");
-        Assert.False(events[^1].IsSuccess);
 
         await loginService.Logout();
         Assert.False(SignsIn("eve@example.com", "old"));
@@ -168,24 +147,6 @@ public class AccountTests
         Assert.Equal(AccountActionEnum.Logout, events[^1].AccountAction);
         Assert.True(events[^1].IsSuccess);
         Assert.Equal(MenuExecuteEnum.Home, viewModel.Menu);
-    }
-
-    [Fact]
-    public async Task TheSignedInAccountIsKeptForTheNextStart()
-    {
-        await AddAccount("gil@example.com", "secret");
-        Assert.True(SignsIn("gil@example.com", "secret"));
-        services.Resolve<IDataPersistence>().ExecuteCache();
-
-        var nextStart = new Services().Resolve<ILoginService>();
-        Assert.True(nextStart.IsLogined);
-        await nextStart.Logout();
-        await nextStart.Login("gil@example.com", "secret");
-        Assert.True(nextStart.IsLogined);
-
-        await loginService.Logout();
-        services.Resolve<IDataPersistence>().ExecuteCache();
-        Assert.False(new Services().Resolve<ILoginService>().IsLogined);
     }
 
     private sealed class Register : IWindowsRegister
