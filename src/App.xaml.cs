@@ -64,12 +64,14 @@ namespace EvriRa
                 // Set here so the policy and sign-in handlers can show it later.
                 MainWindow = mainWindow;
             }
+            // A sign-out brings the sign-in dialog back, also after a start that was signed in.
+            if (loginService != null)
+                loginService.AccountStateChanged += LoginService_AccountStateChanged;
             // When the user is not signed in, the sign-in dialog shows instead of the main window.
             if (loginService != null && loginService.IsLogined == false)
             {
                 dialogWindow = ContainerProvider.Resolve<DialogWindow>();
                 loginMainPage = ContainerProvider.Resolve<LoginMainPage>();
-                loginService.AccountStateChanged += LoginService_AccountStateChanged;
             }
 
             if (splashWindow != null)
