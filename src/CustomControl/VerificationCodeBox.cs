@@ -52,6 +52,11 @@ namespace EvriRa.CustomControl
             remove => RemoveHandler(VerificationCodeChangedEvent, value);
         }
 
+        static VerificationCodeBox()
+        {
+            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(VerificationCodeBox), new FrameworkPropertyMetadata(typeof(VerificationCodeBox)));
+        }
+
         /// <summary>
         /// Changing VerificationCodeCount rebuilds the items; until the count moves from its
         /// default of 0, the array stays null.
