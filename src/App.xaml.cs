@@ -112,10 +112,10 @@ namespace EvriRa
                 if (appInfo != null)
                 {
                     if (appInfo.IsPolicyAgreed == true)
-                        MainWindow?.Show();
+                        Dispatcher.Invoke(() => MainWindow?.Show());
                 }
                 else
-                    MainWindow?.Show();
+                    Dispatcher.Invoke(() => MainWindow?.Show());
             }
             else if (e.AccountAction == nthLink.Header.Enum.AccountActionEnum.Logout && e.IsSuccess == true)
             {

@@ -100,6 +100,7 @@ namespace EvriRa.Converter
                     {
                         BitmapImage bitmapImage = new BitmapImage();
                         bitmapImage.BeginInit();
+                        bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                         bitmapImage.StreamSource = stream;
                         bitmapImage.EndInit();
                         keyValuePairs.Add(imageName, bitmapImage);

@@ -93,15 +93,15 @@ namespace EvriRa.CustomControl
             CheckTipText();
         }
         /// <summary>
-        /// With MaxLines above 1, Enter inserts Environment.NewLine at the caret. For example,
-        /// "abc|def" becomes "abc\r\n|def", and the caret moves forward by the newline length, 2 on
-        /// Windows. Any selection is left in place.
+        /// With MaxLines above 1 and the box not read-only, Enter inserts Environment.NewLine at the
+        /// caret. For example, "abc|def" becomes "abc\r\n|def", and the caret moves forward by the
+        /// newline length, 2 on Windows. Any selection is left in place.
         /// </summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             base.OnPreviewKeyDown(e);
 
-            if(e.Key == Key.Enter && MaxLines > 1)
+            if(e.Key == Key.Enter && MaxLines > 1 && !IsReadOnly)
             {
                 int caretIndex = this.CaretIndex;
                 SetCurrentValue(TextProperty, Text.Insert(caretIndex, Environment.NewLine));

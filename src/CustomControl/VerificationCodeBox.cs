@@ -20,7 +20,7 @@ namespace EvriRa.CustomControl
             DependencyProperty.Register("ItemMargin", typeof(Thickness), typeof(VerificationCodeBox));
         public static readonly DependencyProperty VerificationCodeArrayProperty =
            DependencyProperty.Register("VerificationCodeArray", typeof(CharItem[]), typeof(VerificationCodeBox));
-        public static readonly RoutedEvent VerificationCodeChangedEvent = EventManager.RegisterRoutedEvent("VerificationCodeChanged", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(EvriRaPasswordBox));
+        public static readonly RoutedEvent VerificationCodeChangedEvent = EventManager.RegisterRoutedEvent("VerificationCodeChanged", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(VerificationCodeBox));
 
         public string VerificationCode
         {

@@ -41,6 +41,8 @@ namespace EvriRa.Views
             if (loginService is not null)
             {
                 loginService.AccountStateChanged += LoginService_AccountStateChanged;
+                // Released when the page leaves its closed window, so a later sign-in does not reach it.
+                this.Unloaded += (sender, e) => loginService.AccountStateChanged -= LoginService_AccountStateChanged;
             }
         }
 

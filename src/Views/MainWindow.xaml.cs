@@ -100,7 +100,8 @@ namespace EvriRa.Views
         private DForms.NotifyIcon InitialNotifyIcon()
         {
             DForms.NotifyIcon newNotifyIcon = new DForms.NotifyIcon();
-            newNotifyIcon.Icon = new DDraw.Icon(Application.GetResourceStream(new Uri("Resource/Icon.ico", UriKind.Relative)).Stream);
+            using (Stream iconStream = Application.GetResourceStream(new Uri("Resource/Icon.ico", UriKind.Relative)).Stream)
+                newNotifyIcon.Icon = new DDraw.Icon(iconStream);
             newNotifyIcon.Text = "EvriRa";
             newNotifyIcon.MouseClick += NotifyIcon_MouseClick;
 
@@ -203,6 +204,8 @@ namespace EvriRa.Views
             if (this.notifyIcon is not null)
             {
                 this.notifyIcon.Visible = false;
+                this.notifyIcon.ContextMenuStrip?.Dispose();
+                this.notifyIcon.Icon?.Dispose();
                 this.notifyIcon.Dispose();
                 this.notifyIcon = null;
             }
