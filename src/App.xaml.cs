@@ -98,8 +98,8 @@ namespace EvriRa
             // The main window shows only once the policy becomes agreed; a false value is ignored.
             if (e.PropertyName == "IsPolicyAgreed")
             {
-                IAppInfo? appIndo = sender as IAppInfo;
-                if (appIndo != null && appIndo.IsPolicyAgreed == true)
+                IAppInfo? appInfo = sender as IAppInfo;
+                if (appInfo != null && appInfo.IsPolicyAgreed == true)
                     MainWindow?.Show();
             }
         }

@@ -9,7 +9,7 @@ namespace EvriRa.Converter
     /// string gives True when non-empty.
     /// </summary>
     [ValueConversion(typeof(bool), typeof(object))]
-    public class TureFalseConverter : IValueConverter
+    public class TrueFalseConverter : IValueConverter
     {
         public object True { get; set; }
 
