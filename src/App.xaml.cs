@@ -181,13 +181,13 @@ namespace EvriRa
         /// Built-in services are registered first, then plugins load and the container is
         /// finalised.
         /// </summary>
-        private static nthLink.Header.Interface.IContainerProvider RegisterType(nthLink.Header.Interface.IContainerRegistry containerProvider)
+        private static nthLink.Header.Interface.IContainerProvider RegisterType(nthLink.Header.Interface.IContainerRegistry containerRegistry)
         {
             nthLink.Header.Interface.IMainThreadSyncContext mainThreadSyncContext = new MainThreadSyncContext();
             IDialogBox dialogBox = new DialogBox();
             IAppLoadingEffect appLoadingEffect = new AppLoadingEffect();
 
-            return containerProvider
+            return containerRegistry
 
                 .RegisterInstance<IDialogBox>(dialogBox)
                 .RegisterInstance<IAppLoadingEffect>(appLoadingEffect)

@@ -66,7 +66,7 @@ namespace EvriRa.Converter
         /// Static, so all converter instances share one cache keyed by the full name. Only images
         /// that were found are stored, so a missing resource is looked up again on every call.
         /// </summary>
-        private static readonly Dictionary<string, BitmapImage> keyValuePairs = new Dictionary<string, BitmapImage>();
+        private static readonly Dictionary<string, BitmapImage> imageCache = new Dictionary<string, BitmapImage>();
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -90,7 +90,7 @@ namespace EvriRa.Converter
                 }
                 imageName = $"{Path}.{tmpImageName}.{Extension}";
             }
-            if (!keyValuePairs.ContainsKey(imageName))
+            if (!imageCache.ContainsKey(imageName))
             {
                 // Resources are read from the assembly that defines App, prefixed with the EvriRa
                 // namespace.
@@ -103,15 +103,15 @@ namespace EvriRa.Converter
                         bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
                         bitmapImage.StreamSource = stream;
                         bitmapImage.EndInit();
-                        keyValuePairs.Add(imageName, bitmapImage);
+                        imageCache.Add(imageName, bitmapImage);
                     }
                 }
             }
-            if (!keyValuePairs.ContainsKey(imageName))
+            if (!imageCache.ContainsKey(imageName))
             {
                 return null;
             }
-            return keyValuePairs[imageName];
+            return imageCache[imageName];
         }
 
         /// <summary>

@@ -55,9 +55,9 @@ internal class ForgetPasswordPageViewModel:NotifyPropertyChangedBase
         this.appLoadingEffect = appLoadingEffect;
         this.mainThreadSyncContext = mainThreadSyncContext;
 
-        ForgetPasswordCommand = new RelayCommand(OnForgetPasswordCommandCommand, CanForgetPasswordCommandCommand);
+        ForgetPasswordCommand = new RelayCommand(OnForgetPasswordCommandExecute, CanForgetPasswordCommandExecute);
         VerificationCodeCommand = new RelayCommand<string>(OnSubmitCommandExecute, CanSubmitCommandExecute);
-        ResendVerificationCodeCommand = new RelayCommand(OnResendVerificationCodeCommand);
+        ResendVerificationCodeCommand = new RelayCommand(OnResendVerificationCodeCommandExecute);
     }
 
     /// <summary>
@@ -76,14 +76,14 @@ internal class ForgetPasswordPageViewModel:NotifyPropertyChangedBase
     }
     public int VerificationCodeCount { get; }
     public IRelayCommand ForgetPasswordCommand { get; }
-    private async void OnForgetPasswordCommandCommand()
+    private async void OnForgetPasswordCommandExecute()
     {
         appLoadingEffect.Start();
         await loginService.ForgetPassword(email);
         appLoadingEffect.Stop();
     }
 
-    private bool CanForgetPasswordCommandCommand()
+    private bool CanForgetPasswordCommandExecute()
     {
         return !string.IsNullOrEmpty(email);
     }
@@ -92,7 +92,7 @@ internal class ForgetPasswordPageViewModel:NotifyPropertyChangedBase
     /// <summary>
     /// 重新发送验证码
     /// </summary>
-    private async void OnResendVerificationCodeCommand()
+    private async void OnResendVerificationCodeCommandExecute()
     {
         // Resend has no CanExecute, so the empty-email guard lives here and the call does nothing
         // without an address.

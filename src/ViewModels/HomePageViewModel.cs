@@ -87,9 +87,9 @@ internal partial class HomePageViewModel : NotifyPropertyChangedBase
         StateChanged(StateEnum.Disconnect);
 
         // If the bus cannot be resolved, no state updates arrive and State keeps its default.
-        IEventBus<VpnServiceStateArgs>? stateArgs = containerProvider.Resolve<IEventBus<VpnServiceStateArgs>>();
+        IEventBus<VpnServiceStateArgs>? eventBusVpnServiceState = containerProvider.Resolve<IEventBus<VpnServiceStateArgs>>();
         // The "VpnService" channel name must match the one used when publishing.
-        stateArgs?.Subscribe("VpnService", OnVpnServiceStateChanged);
+        eventBusVpnServiceState?.Subscribe("VpnService", OnVpnServiceStateChanged);
     }
     private void OnVpnServiceStateChanged(string s, VpnServiceStateArgs args)
     {
@@ -103,15 +103,15 @@ internal partial class HomePageViewModel : NotifyPropertyChangedBase
     /// </summary>
     private void OnConnectButtonCommandExecute()
     {
-        IEventBus<VpnServiceFunctionArgs>? stateArgs = this.containerProvider.Resolve<IEventBus<VpnServiceFunctionArgs>>();
-        if (stateArgs is not null)
+        IEventBus<VpnServiceFunctionArgs>? eventBusVpnServiceFunction = this.containerProvider.Resolve<IEventBus<VpnServiceFunctionArgs>>();
+        if (eventBusVpnServiceFunction is not null)
         {
             // Disconnect, NetworkError and SystemExcept request Connect; every other state
             // publishes Disconnect.
             if (State == StateEnum.Disconnect || State == StateEnum.NetworkError || State == StateEnum.SystemExcept)
-                stateArgs.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Connect));
+                eventBusVpnServiceFunction.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Connect));
             else
-                stateArgs.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Disconnect));
+                eventBusVpnServiceFunction.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Disconnect));
         }
     }
 

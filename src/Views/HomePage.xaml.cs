@@ -61,9 +61,9 @@ namespace EvriRa.Views
                                 {
                                     // The confirm button is "ok" and the cancel button is
                                     // "feedback"; a false result means the user chose feedback.
-                                    bool flag = await dialogBox.ShowConfirmationDialog(DialogLocationEnum.AppCenter, string.Empty, languageService.GetString("error_others"), languageService.GetString("ok"), languageService.GetString("feedback"));
+                                    bool okChosen = await dialogBox.ShowConfirmationDialog(DialogLocationEnum.AppCenter, string.Empty, languageService.GetString("error_others"), languageService.GetString("ok"), languageService.GetString("feedback"));
 
-                                    if (flag is false)
+                                    if (okChosen is false)
                                     {
                                         // Only the feedback choice navigates; "ok" just dismisses
                                         // the dialog.

@@ -151,18 +151,18 @@ namespace EvriRa.Views
 
         private void ConnectButton_Click(object? sender, EventArgs e)
         {
-            IEventBus<VpnServiceFunctionArgs>? eventBusVpnServiceState = App.ContainerProvider.Resolve<IEventBus<VpnServiceFunctionArgs>>();
-            if (eventBusVpnServiceState is not null)
+            IEventBus<VpnServiceFunctionArgs>? eventBusVpnServiceFunction = App.ContainerProvider.Resolve<IEventBus<VpnServiceFunctionArgs>>();
+            if (eventBusVpnServiceFunction is not null)
             {
                 // Disconnect, NetworkError, SystemExcept and UnknowError request a connect; every
                 // other state, including transitional ones, requests a disconnect.
                 if (this.vpnServiceState == StateEnum.Disconnect || this.vpnServiceState == StateEnum.NetworkError || this.vpnServiceState == StateEnum.SystemExcept || this.vpnServiceState == StateEnum.UnknowError)
                 {
-                    eventBusVpnServiceState.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Connect));
+                    eventBusVpnServiceFunction.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Connect));
                 }
                 else
                 {
-                    eventBusVpnServiceState.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Disconnect));
+                    eventBusVpnServiceFunction.Publish("VpnService", new VpnServiceFunctionArgs(FunctionEnum.Disconnect));
                 }
             }
         }

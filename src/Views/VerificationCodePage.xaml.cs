@@ -25,7 +25,7 @@ namespace EvriRa.Views
             this.signUpService = App.ContainerProvider.Resolve<ISignUpService>();
             if (this.signUpService != null)
             {
-                this.signUpService.AccountStateChanged += this.SignUpService_SignUpResult;
+                this.signUpService.AccountStateChanged += this.SignUpService_AccountStateChanged;
             }
             this.dialogBox = App.ContainerProvider.Resolve<IDialogBox>();
         }
@@ -33,7 +33,7 @@ namespace EvriRa.Views
         /// Reacts only to account activation. The code is cleared whatever the result; only success
         /// navigates to login before the dialog is shown.
         /// </summary>
-        private void SignUpService_SignUpResult(object sender, AccountEventArgs e)
+        private void SignUpService_AccountStateChanged(object sender, AccountEventArgs e)
         {
             // Unlike the other pages, this runs on whichever thread raised the event, without
             // posting to the main-thread context.
