@@ -206,7 +206,7 @@ namespace EvriRa.Model
                         {
                             for (var b = 0; b < languageResources.String[i0].b?.Length; b++)
                             {
-                                dictionary.Add($"{languageResources.String[i0].name}_{"b"}_{b}",
+                                dictionary.Add($"{languageResources.String[i0].name}_b_{b}",
                                     Trim(languageResources.String[i0].b![b]));
                             }
                         }

@@ -20,8 +20,7 @@ namespace EvriRa.Model
             {
                 // Awaiting the DispatcherOperation lets the caller continue only after the action
                 // has run on the UI thread.
-                await Application.Current.Dispatcher.BeginInvoke(
-                new Action(() => action()));
+                await Application.Current.Dispatcher.BeginInvoke(action);
             }
         }
     }

@@ -19,8 +19,6 @@ namespace EvriRa.Views
     /// </summary>
     public partial class HomePage : PageUserControl
     {
-        private ILanguageService? languageService;
-
         public HomePage()
         {
             InitializeComponent();

@@ -28,11 +28,8 @@ namespace EvriRa.Views
         {
             if (sender is ButtonBase button)
             {
-                MenuExecuteEnum menuExecute;
-                var tag = button.Tag;
-                if (tag is MenuExecuteEnum)
+                if (button.Tag is MenuExecuteEnum menuExecute)
                 {
-                    menuExecute = (MenuExecuteEnum)tag;
                     this.ClearData();
                     this.NavigateTo(menuExecute);
                 }

@@ -1,6 +1,4 @@
-using System.IO.Compression;
 using System.Windows;
-using System.Windows.Baml2006;
 
 namespace EvriRa.Views;
 
